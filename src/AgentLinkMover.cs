@@ -9,6 +9,8 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.AI;
 
+public enum OffMeshLinkMoveMethod { NormalSpeed, Parabola }
+
 [RequireComponent (typeof (NavMeshAgent))]
 public class AgentLinkMover : MonoBehaviour 
 {

@@ -190,7 +190,7 @@ public class Clan : MonoBehaviour
         }
         else
         {
-            for (int x = 0; x <= burst; x++) //go by burst count
+            for (int x = 0; x < burst; x++) //go by burst count
             {
                 //activate the next lightning
                 if (curLightning > lightnings.Length - 1) //don't make it go out of bounds

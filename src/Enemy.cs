@@ -48,7 +48,8 @@ public class Enemy : MonoBehaviour
         attack,
         die,
         win,
-        disappear
+        disappear,
+        gothit
     }
     public enum enterMode
     {

@@ -257,6 +257,30 @@ public class Player : MonoBehaviour {
 	
 	private void slide_attack(){
 		
+		GameObject closestEnemy = closestEnemyInFront();
+		
+		if(closestEnemy != null){
+			Vector3 enemyPos = new Vector3(closestEnemy.transform.position.x, 0.5f, closestEnemy.transform.position.z);
+			Vector3 lookRotation = enemyPos - transform.position;
+			float rotationLength = lookRotation.magnitude;
+			Vector3 normalizedRotation = lookRotation/rotationLength;
+			transform.rotation = Quaternion.LookRotation(normalizedRotation) * Quaternion.Euler(0, -90, 0);
+		}
+		
+		transform.Translate(Vector3.right * runSpeed * Time.deltaTime);
+		myAnimation[ANIM_SLIDE_ATTACK].wrapMode = WrapMode.Once;
+		myAnimation.Play(ANIM_SLIDE_ATTACK);
+		
+		if(Vector3.Distance(attackStartPos, transform.position) > attackDist){
+			controls.tap = PlayerControls.tapType.none;
+			state = playerState.normal;
+		}
+		
+	}
+	
+	//the closest living enemy in front within attackDist
+	private GameObject closestEnemyInFront(){
+		
 		//get enemies' distance to player - slide to the closest enemy on the right
 		GameObject[] enemies= GameObject.FindGameObjectsWithTag("Enemy");
 		GameObject closestEnemy = null;
@@ -295,28 +319,16 @@ public class Player : MonoBehaviour {
 				}
 			}
 		}
-		
-		if(closestEnemy != null){
-			Vector3 enemyPos = new Vector3(closestEnemy.transform.position.x, 0.5f, closestEnemy.transform.position.z);
-			Vector3 lookRotation = enemyPos - transform.position;
-			float rotationLength = lookRotation.magnitude;
-			Vector3 normalizedRotation = lookRotation/rotationLength;
-			transform.rotation = Quaternion.LookRotation(normalizedRotation) * Quaternion.Euler(0, -90, 0);
-		}
-		
-		transform.Translate(Vector3.right * runSpeed * Time.deltaTime);
-		myAnimation[ANIM_SLIDE_ATTACK].wrapMode = WrapMode.Once;
-		myAnimation.Play(ANIM_SLIDE_ATTACK);
-		
-		if(Vector3.Distance(attackStartPos, transform.position) > attackDist){
-			controls.tap = PlayerControls.tapType.none;
-			state = playerState.normal;
-		}
-		
+		return closestEnemy;
 	}
 	
 	private void throwItem(){
-		
+		GameObject target = closestEnemyInFront();
+		if(surikanAmount > 0 && target != null){
+			surikanAmount--;
+			target.transform.Find("model").GetComponent<Enemy>().getHit(damage);
+		}
+		state = playerState.normal;
 	}
 	
 	public bool isSpecialReady(){
@@ -546,6 +558,9 @@ public class Player : MonoBehaviour {
 		if(collision.gameObject.tag == "invincible_wall" &&	state == playerState.slide_attack){
 				controls.tap = PlayerControls.tapType.none;
 				state = playerState.normal;
+		}
+		if(collision.gameObject.tag == "Enemy" && state == playerState.slide_attack){ //slid into an enemy
+				collision.gameObject.transform.Find("model").GetComponent<Enemy>().getHit(damage, true, true);
 		}
 	}
 	#endregion
