@@ -223,8 +223,6 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
 
-        internal override void cloned() { children = new List<Transform>(); }
-
         // keeps the local position and rotation, as the engine's SetParent(parent, false)
         public void SetParent(Transform newParent)
         {
