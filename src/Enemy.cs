@@ -326,7 +326,7 @@ public class Enemy : MonoBehaviour
             //the first wave should not drop any gold
             if (gamemaster.waveCount == 1)
             {
-                chance = 0;
+                chance = 15;
             }
             else
             {

@@ -126,7 +126,8 @@ public class GameMaster : MonoBehaviour {
 			}
 		}
 
-		if(NinjasInMap.TrueForAll(enemy => enemy.dieded)){
+		//the next wave waits until each dead enemy has dropped its gold by this wave (and let its body go)
+		if(NinjasInMap.TrueForAll(enemy => enemy.dieded && !enemy.myRigid)){
 			spawnWave();
 		}
 

@@ -37,7 +37,7 @@ public class FightTests
         for (; n > 0; n--)
         {
             Play.gm.NinjasInMap.Find(e => e.health > 0).getHit(9, false);
-            Play.type("wait 3");
+            Play.type("wait 4");
         }
     }
 
