@@ -25,12 +25,6 @@ public class FightTests
     static Player player { get { return Play.player; } }
     static Clan clan { get { return player.GetComponent<Clan>(); } }
 
-    static void until(Func<bool> done)
-    {
-        for (int i = 0; i < 600 && !done(); i++) Play.type("wait 1");
-        Assert.True(done());
-    }
-
     // n kills, not by the special, the next wave coming when one is done
     static void kill(int n)
     {
@@ -77,7 +71,7 @@ public class FightTests
         Play.type("tap 900 400", "wait 15");
         Assert.Equal(State.normal, player.state);
         Play.type("stick 80 0", "release");
-        until(() => enemy(0).health <= 0);
+        Play.until(() => enemy(0).health <= 0);
         Assert.Equal(1, count<ParticleSystem>("blood"));
         Assert.Equal(1, count<MeshRenderer>("slash"));
         Play.type("wait 2");
@@ -92,11 +86,11 @@ public class FightTests
         put(0, -40, 0);
         put(1, -40, 10);
         Play.type("key A");
-        until(() => player.state == State.normal);
+        Play.until(() => player.state == State.normal);
         Assert.InRange(player.transform.position.x, 26, 27.5);
         player.transform.position = new Vector3(45, 0, 0);
         Play.type("click btnAttack");
-        until(() => player.state == State.normal);
+        Play.until(() => player.state == State.normal);
         Assert.InRange(player.transform.position.x, 56, 59);
     }
 
@@ -160,7 +154,7 @@ public class FightTests
         Enemy ninja = enemy(0);
         enemy(1).getHit(9, false); // the bowman
         Assert.True(ninja.myAnimation.IsPlaying("climb"));
-        until(() => player.curHealth < 3);
+        Play.until(() => player.curHealth < 3);
         Assert.Equal(Enemy.enemyState.idle, ninja.state);
         ninja.getHit(9, false);
         Play.type("wait 2");
@@ -190,7 +184,7 @@ public class FightTests
     {
         round(2, 0);
         enemy(0).getHit(9, false); // the ninja
-        until(() => player.curHealth < 3);
+        Play.until(() => player.curHealth < 3);
         Play.type("wait 30");
         Assert.Equal(2, player.curHealth);
         Arrow[] arrows = Object.FindObjectsOfType<Arrow>();
@@ -206,7 +200,7 @@ public class FightTests
     {
         round(2, 0);
         player.curHealth = 0;
-        until(() => Play.gm.gameState == GameMaster.state.gameover);
+        Play.until(() => Play.gm.gameState == GameMaster.state.gameover);
         Vector3 at = player.transform.position;
         Play.type("stick 0 80", "wait 5");
         Assert.Equal(at, player.transform.position);
@@ -219,11 +213,11 @@ public class FightTests
     {
         round(1, 0);
         Transform ninja = enemy(0).transform.parent;
-        until(() => enemy(0).state == Enemy.enemyState.jump);
+        Play.until(() => enemy(0).state == Enemy.enemyState.jump);
         Play.type("wait 6");
         Assert.InRange(ninja.position.y, 1, 2);
-        until(() => enemy(0).state == Enemy.enemyState.moveToPlayer);
-        until(() => Vector3.Distance(ninja.position, player.transform.position) < 10);
+        Play.until(() => enemy(0).state == Enemy.enemyState.moveToPlayer);
+        Play.until(() => Vector3.Distance(ninja.position, player.transform.position) < 10);
     }
 
     // a link walked at NormalSpeed is crossed on the ground, not marked jumping
@@ -233,11 +227,11 @@ public class FightTests
         round(1, 0);
         Transform ninja = enemy(0).transform.parent;
         ninja.GetComponent<AgentLinkMover>().method = OffMeshLinkMoveMethod.NormalSpeed;
-        until(() => ninja.GetComponent<NavMeshAgent>().isOnOffMeshLink);
+        Play.until(() => ninja.GetComponent<NavMeshAgent>().isOnOffMeshLink);
         Play.type("wait 3");
         Assert.InRange(ninja.position.y, 0, 0.5f);
         Assert.Equal(Enemy.enemyState.moveToPlayer, enemy(0).state);
-        until(() => Vector3.Distance(ninja.position, player.transform.position) < 10);
+        Play.until(() => Vector3.Distance(ninja.position, player.transform.position) < 10);
     }
 
     // J20: the throw button spends a surikan on the enemy in front, then the player is back to normal

@@ -28,6 +28,13 @@ public static class Play
         foreach (string command in commands) Program.command(command);
     }
 
+    // runs frames until the condition holds, at most max
+    public static void until(Func<bool> done, int max = 600)
+    {
+        for (int i = 0; i < max && !done(); i++) type("wait 1");
+        Assert.True(done());
+    }
+
     public static T get<T>(string tag) { return GameObject.FindGameObjectWithTag(tag).GetComponent<T>(); }
     public static GameMaster gm { get { return get<GameMaster>("GameMaster"); } }
     public static Player player { get { return get<Player>("Player"); } }

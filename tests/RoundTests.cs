@@ -7,13 +7,6 @@ using Xunit;
 
 public class RoundTests
 {
-    // runs frames until the condition holds, at most max
-    static void until(Func<bool> done, int max = 600)
-    {
-        for (int i = 0; i < max && !done(); i++) Play.type("wait 1");
-        Assert.True(done());
-    }
-
     static void killWave() { foreach (Enemy enemy in Play.gm.NinjasInMap) enemy.health = 0; }
     static bool shown(string path) { return Play.menu.Find(path).gameObject.activeSelf; }
     static GoldDrop[] drops() { return UnityEngine.Object.FindObjectsOfType<GoldDrop>(); }
@@ -47,10 +40,10 @@ public class RoundTests
         Assert.Equal(GameMaster.tutorialState.done, gm.tutState);
         Assert.False(shown("hintPanel"));
         killWave();
-        until(() => gm.waveCount == 2);
+        Play.until(() => gm.waveCount == 2);
         Assert.Equal(3, gm.NinjasInMap.Count(e => !e.dieded));
         Play.player.curHealth = 0;
-        until(() => gm.gameState == GameMaster.state.gameover);
+        Play.until(() => gm.gameState == GameMaster.state.gameover);
         Play.type("tap 900 400");
         Assert.Equal(GameMaster.state.init, gm.gameState);
         Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
@@ -67,17 +60,17 @@ public class RoundTests
         Player player = Play.player;
         Play.gm.comboStreak = 4;
         player.specialCompo = 3;
-        until(() => player.curHealth < player.health);
+        Play.until(() => player.curHealth < player.health);
         Image overlay = UnityEngine.Object.FindObjectsOfType<OverlayColorEffecter>()[0].GetComponent<Image>();
         Assert.True(overlay.enabled && overlay.color.r == 1 && overlay.color.g == 0 && overlay.color.a > 0);
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<ParticleSystem>(), p => p.name == "blood");
         Assert.Equal(0, Play.gm.comboStreak);
         Assert.Equal(0, player.specialCompo);
-        until(() => player.state == Player.playerState.die);
+        Play.until(() => player.state == Player.playerState.die);
         Play.type("wait 1");
         Animation clips = player.GetComponent<Animation>();
         Assert.True(clips.IsPlaying("death_1") || clips.IsPlaying("death_2"));
-        until(() => player.state == Player.playerState.end);
+        Play.until(() => player.state == Player.playerState.end);
         Play.type("wait 1");
         Assert.All(Play.gm.NinjasInMap, e => Assert.Equal(Enemy.enemyState.win, e.state));
         player.revivePlayer();
@@ -108,7 +101,7 @@ public class RoundTests
     {
         Play.start();
         Play.type("tap 900 400");
-        until(() => { killWave(); return drops().Length > 0; });
+        Play.until(() => { killWave(); return drops().Length > 0; });
         int worth = Play.gm.getCurrentGoldCurrentcy();
         GoldDrop drop = drops()[0];
         Transform text = drop.transform.Find("txtAmount");
@@ -123,7 +116,7 @@ public class RoundTests
         float y = text.position.y;
         Play.type("wait 10");
         Assert.True(text.position.y > y);
-        until(() => drop == null, 60);
+        Play.until(() => drop == null, 60);
         Assert.Equal(worth, gold());
     }
 
@@ -140,7 +133,7 @@ public class RoundTests
         Transform spawns = Play.gm.maps[2].transform.Find("spawnPoints");
         Assert.Contains(Enumerable.Range(0, spawns.childCount), i => spawns.GetChild(i).position == enemy.transform.parent.position);
         Play.type("stick 0 -80");
-        until(() => Play.player.state == Player.playerState.die, 40);
+        Play.until(() => Play.player.state == Player.playerState.die, 40);
         Assert.True(Play.player.curHealth < -1000);
     }
 
@@ -152,12 +145,12 @@ public class RoundTests
         DestructableObject crate = UnityEngine.Object.FindObjectsOfType<DestructableObject>()[0];
         GameObject planks = crate.transform.Find("planks").gameObject;
         Play.type("tap 900 400", "stick 0 80", "release", "key A");
-        until(() => !planks.activeSelf, 30);
+        Play.until(() => !planks.activeSelf, 30);
         Assert.True(Play.gm.soundWildCard.isPlaying);
         Assert.True(crate.transform.Find("splinters").GetComponent<ParticleSystem>().isPlaying);
         Assert.False(crate.GetComponent<BoxCollider>().enabled);
         Play.player.curHealth = 0;
-        until(() => Play.gm.gameState == GameMaster.state.gameover);
+        Play.until(() => Play.gm.gameState == GameMaster.state.gameover);
         Play.type("tap 900 400", "wait 1");
         Assert.True(planks.activeSelf);
         Assert.True(crate.GetComponent<BoxCollider>().enabled);
@@ -172,11 +165,11 @@ public class RoundTests
         {
             Play.type("tap 900 400");
             killWave();
-            until(() => Play.gm.waveCount == 2);
+            Play.until(() => Play.gm.waveCount == 2);
             Play.type("wait 10");
             Assert.Empty(drops());
             Play.player.curHealth = 0;
-            until(() => Play.gm.gameState == GameMaster.state.gameover);
+            Play.until(() => Play.gm.gameState == GameMaster.state.gameover);
             Play.type("tap 900 400");
         }
     }
@@ -186,7 +179,7 @@ public class RoundTests
     public void dropTouchedTooSoonStaysUntilItExpires()
     {
         GoldDrop drop = dropAt(Vector3.zero); // where the player stands
-        until(() => drop == null, 720);
+        Play.until(() => drop == null, 720);
         Assert.Equal(0, gold());
     }
 
@@ -215,7 +208,7 @@ public class RoundTests
         player.curHealth = 0;
         Play.type("wait 1");
         Transform enemy = Play.gm.NinjasInMap[0].transform;
-        until(() => { player.getHit(1, enemy); return player.state == Player.playerState.end; }, 90);
+        Play.until(() => { player.getHit(1, enemy); return player.state == Player.playerState.end; }, 90);
         player.getHit(1, enemy);
         Play.type("wait 5");
         Assert.Equal(Player.playerState.end, player.state);
