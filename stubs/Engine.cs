@@ -132,16 +132,21 @@ namespace UnityEngine
         static void physics()
         {
             List<Collider> colliders = new List<Collider>();
+            HashSet<Collider> withBody = new HashSet<Collider>();
             foreach (GameObject go in sceneObjects())
                 if (go.activeInHierarchy)
                     foreach (Collider c in go.GetComponents<Collider>())
-                        if (c.enabled) colliders.Add(c);
+                        if (c.enabled)
+                        {
+                            colliders.Add(c);
+                            if (c.GetComponentInParent<Rigidbody>() != null) withBody.Add(c);
+                        }
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    if (a.GetComponentInParent<Rigidbody>() == null && b.GetComponentInParent<Rigidbody>() == null) continue;
+                    if (!withBody.Contains(a) && !withBody.Contains(b)) continue;
                     if (!a.overlaps(b)) continue;
                     now.Add((a, b));
                     if (contacts.Contains((a, b))) continue;
