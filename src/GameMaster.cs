@@ -42,11 +42,13 @@ public class GameMaster : MonoBehaviour {
 	private ClanSelect clanSelect;
 	private LevelSelect levelSelect;
 	private float curPowerUpTxtTime;
+	private int surikans;
 
 	void Start(){
 		settings = GetComponent<Settings>();
 		settings.loadGame();
 		player = GameObject.FindGameObjectWithTag("Player").GetComponent<Player>();
+		surikans = player.surikanAmount;
 		playerStartPoint = GameObject.FindGameObjectWithTag("player_start_point").transform;
 		menu = GameObject.FindGameObjectWithTag("ui_menu").transform;
 		menuButtons = menu.GetComponent<MenuButtonsClicked>();
@@ -95,13 +97,14 @@ public class GameMaster : MonoBehaviour {
 		showMenu(false);
 
 		Ninja ninja = settings.getUnlockedNinjas().Find(aNinja => aNinja.getID() == settings.getSelectedNinjaID());
-		player.initializePlayer(ninja.getHealthLvl(), ninja.getStrengthLvl(), ninja.getSpecialLvl(), player.surikanAmount, ninja.getSpeedLvl());
+		player.initializePlayer(ninja.getHealthLvl(), ninja.getStrengthLvl(), ninja.getSpecialLvl(), surikans, ninja.getSpeedLvl());
 
 		waveCount = 0;
 		comboStreak = 0;
 		spawnWave();
 
-		if(tutState == tutorialState.init){
+		//the hint shows at each round's start until the player has moved
+		if(tutState != tutorialState.done){
 			tutState = tutorialState.movement;
 			menuButtons.windowHint.SetActive(true);
 		}

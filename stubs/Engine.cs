@@ -148,7 +148,8 @@ namespace UnityEngine
                     Collider a = colliders[i], b = colliders[j];
                     if (!withBody.Contains(a) && !withBody.Contains(b)) continue;
                     if (!a.overlaps(b)) continue;
-                    now.Add((a, b));
+                    // a body that still overlaps a static collider collides with it again, as if pushed back out
+                    if (a.isTrigger || b.isTrigger || (withBody.Contains(a) && withBody.Contains(b))) now.Add((a, b));
                     if (contacts.Contains((a, b))) continue;
                     if (a.isTrigger || b.isTrigger)
                     {

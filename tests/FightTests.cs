@@ -37,12 +37,12 @@ public class FightTests
 
     static int count<T>(string name) where T : Component { return Array.FindAll(Object.FindObjectsOfType<T>(), c => c.name == name).Length; }
 
-    // J6: only in a round, the stick moves the player the way it points at its run speed
+    // J6: only in a round, the stick moves the player the way it points at its run speed; no attack slides it in the menu
     [Fact]
     public void stickMovesAndTurnsThePlayer()
     {
         Play.start();
-        Play.type("stick 0 80", "wait 9", "release");
+        Play.type("stick 0 80", "wait 9", "release", "key A", "click btnAttack", "wait 9");
         Assert.Equal(new Vector3(0, 0.5f, 0), player.transform.position);
         Play.type("tap 900 400", "stick 0 80", "wait 9"); // 10 frames at 0.8 of 40 a second
         Assert.Equal(0, player.transform.position.x, 3);
@@ -78,7 +78,7 @@ public class FightTests
         Assert.True(enemy(0).dieded);
     }
 
-    // key A slides attackDist and stops; the attack button's slide stops at a wall
+    // key A slides attackDist and stops; the attack button's slide stops at a wall, and so does the next one there
     [Fact]
     public void slideEndsAfterAttackDistOrAtAWall()
     {
@@ -90,6 +90,9 @@ public class FightTests
         Assert.InRange(player.transform.position.x, 26, 27.5);
         player.transform.position = new Vector3(45, 0, 0);
         Play.type("click btnAttack");
+        Play.until(() => player.state == State.normal);
+        Assert.InRange(player.transform.position.x, 56, 59);
+        Play.type("key A");
         Play.until(() => player.state == State.normal);
         Assert.InRange(player.transform.position.x, 56, 59);
     }
@@ -234,7 +237,7 @@ public class FightTests
         Play.until(() => Vector3.Distance(ninja.position, player.transform.position) < 10);
     }
 
-    // J20: the throw button spends a surikan on the enemy in front, then the player is back to normal
+    // J20: the throw button spends a surikan on the enemy in front, then the player is back to normal; the next round gives them again
     [Fact]
     public void throwHitsTheEnemyInFront()
     {
@@ -244,6 +247,13 @@ public class FightTests
         Assert.Equal(2, player.surikanAmount);
         Assert.Equal(0, enemy(0).health);
         Assert.Equal(State.normal, player.state);
+        player.curHealth = 0;
+        Play.until(() => Play.gm.gameState == GameMaster.state.gameover);
+        Play.type("tap 900 400", "tap 900 400");
+        Assert.Equal(3, player.surikanAmount);
+        put(0, 15, 0);
+        Play.type("click btnThrow");
+        Assert.Equal(0, enemy(0).health);
     }
 
     // an enemy behind is no target, one in front is; with none left a throw hits nothing

@@ -21,7 +21,7 @@ public class RoundTests
         return UnityEngine.Object.Instantiate(Play.gm.NinjasInMap[0].goldDrop, at, Quaternion.identity).GetComponent<GoldDrop>();
     }
 
-    // J5: a tap starts the round, waves follow, death ends it, a tap goes back to the menu
+    // J5: a tap starts the round, waves follow, death ends it, a tap goes back to the menu; the hint shows until the player moves
     [Fact]
     public void roundRunsFromMenuThroughWavesToGameOverAndBack()
     {
@@ -36,12 +36,10 @@ public class RoundTests
         Assert.Equal(1, gm.waveCount);
         Assert.Equal(GameMaster.tutorialState.movement, gm.tutState);
         Assert.True(shown("hintPanel"));
-        Play.type("stick 0 -80", "release");
-        Assert.Equal(GameMaster.tutorialState.done, gm.tutState);
-        Assert.False(shown("hintPanel"));
         killWave();
         Play.until(() => gm.waveCount == 2);
         Assert.Equal(3, gm.NinjasInMap.Count(e => !e.dieded));
+        Play.player.transform.position = new Vector3(5, 0.5f, 5);
         Play.player.curHealth = 0;
         Play.until(() => gm.gameState == GameMaster.state.gameover);
         Play.type("tap 900 400");
@@ -49,6 +47,11 @@ public class RoundTests
         Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
         Assert.True(Play.player.transform.position == startPoint());
         Assert.True(shown("btnClans"));
+        Play.type("tap 900 400");
+        Assert.True(shown("hintPanel"));
+        Play.type("stick 0 -80", "release");
+        Assert.Equal(GameMaster.tutorialState.done, gm.tutState);
+        Assert.False(shown("hintPanel"));
     }
 
     // J9: an enemy's hit hurts, bleeds, flashes red and resets the combo; death ends in the enemies' win
