@@ -67,7 +67,7 @@ public static class Program
         return null;
     }
 
-    // game state, wave, saved gold, the player, and the enemies with their states
+    // game state, wave, saved gold, the player, and the enemies with their states and positions
     public static string status()
     {
         GameObject master = GameObject.FindGameObjectWithTag("GameMaster");
@@ -75,17 +75,28 @@ public static class Program
         Player player = GameObject.FindGameObjectWithTag("Player").GetComponent<Player>();
         List<string> enemies = new List<string>();
         foreach (Enemy enemy in gm.NinjasInMap)
-            if (enemy != null) enemies.Add(enemy.transform.parent.name + " " + enemy.state);
+            if (enemy != null) enemies.Add(enemy.transform.parent.name + " " + enemy.state + " at " + enemy.transform.position);
         return string.Format("state {0} | wave {1} | gold {2} | player {3} health {4}/{5} at {6} | enemies: {7}",
             gm.gameState, gm.waveCount, master.GetComponent<Settings>().getPlayerGold(), player.state, player.curHealth, player.health,
             player.transform.position, enemies.Count == 0 ? "none" : string.Join(", ", enemies));
     }
 
-    // the screen: every active window with its visible texts and buttons, and the log viewer
+    // the screen: every active window with its visible texts and buttons, the world, and the log viewer
     public static string show()
     {
         List<string> lines = new List<string>();
         draw(GameObject.FindGameObjectWithTag("ui_menu").transform.parent, "", lines);
+        lines.Add("world:");
+        // each visible thing outside the canvas: an enabled renderer, a text mesh or particles playing
+        foreach (Transform thing in UnityEngine.Object.FindObjectsOfType<Transform>())
+        {
+            if (thing is RectTransform) continue;
+            Renderer renderer = thing.GetComponent<Renderer>();
+            TextMesh text = thing.GetComponent<TextMesh>();
+            ParticleSystem particles = thing.GetComponent<ParticleSystem>();
+            if ((renderer != null && renderer.enabled) || text != null || (particles != null && particles.isPlaying))
+                lines.Add("  " + thing.name + " at " + thing.position + (text != null ? ": " + text.text : ""));
+        }
         lines.Add("log viewer: " + UnityEngine.Object.FindObjectsOfType<Reporter>()[0].screen.Replace("\n", " | "));
         return string.Join("\n", lines);
     }
