@@ -46,7 +46,6 @@ public static class Program
                 break;
             case "stick" when words.Length == 3 && float.TryParse(words[1], out x) && float.TryParse(words[2], out y):
                 JoystickPos stick = UnityEngine.Object.FindObjectsOfType<JoystickPos>()[0];
-                Input.mousePosition = Scene.joystickCentre;
                 stick.OnPointerDown(new PointerEventData { position = Scene.joystickCentre });
                 stick.OnDrag(new PointerEventData { position = new Vector2(Scene.joystickCentre.x + x, Scene.joystickCentre.y + y) });
                 break;

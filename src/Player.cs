@@ -355,7 +355,7 @@ public class Player : MonoBehaviour {
 				state = playerState.normal;
 			}
 		}
-		else{
+		else if(myClan.getCurParticleSystem() == null || !myClan.getCurParticleSystem().isPlaying){ //back once the effect is done
 			controls.tap = PlayerControls.tapType.none;
 			state = playerState.normal;
 		}

@@ -200,11 +200,6 @@ namespace UnityEngine
 
     public enum KeyCode { A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
 
-    public struct Touch
-    {
-        public Vector2 position;
-    }
-
     public static class Input
     {
         static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
@@ -226,7 +221,6 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && buttonDown; }
-        public static Touch GetTouch(int index) { return new Touch { position = mousePosition }; }
     }
 
     public enum LogType { Log }

@@ -24,6 +24,9 @@ public class HostTests
         Assert.Equal(0f, CrossPlatformInputManager.GetAxis("Horizontal"));
         Assert.Equal(0f, CrossPlatformInputManager.GetAxis("Vertical"));
         Assert.Equal(Scene.joystickCentre.x, knob.position.x);
+        // a press centres the knob where that pointer is, not where the last tap was
+        Play.type("tap 600 400", "stick 20 0");
+        Assert.Equal(new Vector3(Scene.joystickCentre.x + 20, Scene.joystickCentre.y, 0), knob.position);
     }
 
     // J18: each OnGUI pass draws what was logged

@@ -147,7 +147,7 @@ namespace UnityStandardAssets.CrossPlatformInput
 		} else {
 
 			//change the joystick position
-			joyRect.position = new Vector3 (Input.GetTouch (0).position.x, Mathf.Abs (Input.GetTouch (0).position.y), joyRect.localPosition.z);
+			joyRect.position = new Vector3 (data.position.x, Mathf.Abs (data.position.y), joyRect.localPosition.z);
 
 		}
 
