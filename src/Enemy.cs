@@ -121,7 +121,7 @@ public class Enemy : MonoBehaviour
 
         agent = GetComponentInParent<UnityEngine.AI.NavMeshAgent>();
         myRigid = GetComponentInParent<Rigidbody>();
-        myCollider = GetComponentInParent<CapsuleCollider>() as CapsuleCollider;
+        myCollider = GetComponentInParent<CapsuleCollider>();
 
         switch (gamemaster.mapEnterMode)
         {

@@ -33,9 +33,9 @@ public class EnemyBowman : Enemy {
 		myAnimation[ANIM_DRAW].speed = .45f;
 		myAnimation[ANIM_TURN].speed = 1f;
 
-		arrow[0] = (GameObject)Instantiate(arrowPrefab, drawFrom.position, drawFrom.rotation);
+		arrow[0] = Instantiate(arrowPrefab, drawFrom.position, drawFrom.rotation);
 		arrowScript[0] = arrow[0].GetComponent<Arrow>();
-		arrow[1] = (GameObject)Instantiate(arrowPrefab, drawFrom.position, drawFrom.rotation);
+		arrow[1] = Instantiate(arrowPrefab, drawFrom.position, drawFrom.rotation);
 		arrowScript[1] = arrow[1].GetComponent<Arrow>();
 		
 	}
