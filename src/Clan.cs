@@ -148,12 +148,12 @@ public class Clan : MonoBehaviour
         // The lightning clip goes through the fire-breath audio source as a one-shot, so it can
         // overlap a fire sound already playing.
         fireSound.PlayOneShot(lightningSound);
-        // This collects every active Enemy in the scene, not only those close or in front.
-        Enemy[] closeInFront = FindObjectsOfType<Enemy>();
+        // This collects every active Enemy in the scene.
+        Enemy[] enemies = FindObjectsOfType<Enemy>();
 
         //make a list out of these enemies and take out all of the dead one
         List<Enemy> temp = new List<Enemy>();
-        foreach (Enemy enemy in closeInFront)
+        foreach (Enemy enemy in enemies)
         {
             if (enemy.health > 0)
             {
@@ -162,13 +162,13 @@ public class Clan : MonoBehaviour
         }
 
         //remove dying ones from regular array
-        closeInFront = temp.ToArray();
+        enemies = temp.ToArray();
 
         //however many targets around there are
         //take lightnings and cycle through them to assign to enemies in the scene
-        if (closeInFront.Length <= burst)
+        if (enemies.Length <= burst)
         {
-            foreach (Enemy target in closeInFront)
+            foreach (Enemy target in enemies)
             {
                 //activate the next lightning
                 if (curLightning > lightnings.Length - 1) //don't make it go out of bounds
@@ -199,10 +199,10 @@ public class Clan : MonoBehaviour
                 }
                 lightnings[curLightning].GetComponent<LightningSprite>().resetTime();
                 lightnings[curLightning].SetActive(true);
-                lightnings[curLightning].transform.position = new Vector3(closeInFront[x].transform.position.x, closeInFront[x].transform.position.y + 28, closeInFront[x].transform.position.z);
+                lightnings[curLightning].transform.position = new Vector3(enemies[x].transform.position.x, enemies[x].transform.position.y + 28, enemies[x].transform.position.z);
 
                 //substract health in enemy
-                closeInFront[x].getHit(99999, false, false, true);
+                enemies[x].getHit(99999, false, false, true);
 
                 //mark the next lightning for launch
                 curLightning++;
