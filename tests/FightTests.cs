@@ -37,7 +37,7 @@ public class FightTests
 
     static int count<T>(string name) where T : Component { return Array.FindAll(Object.FindObjectsOfType<T>(), c => c.name == name).Length; }
 
-    // J6: only in a round, the stick moves the player the way it points at its run speed; no attack slides it in the menu
+    // only in a round, the stick moves the player the way it points at its run speed; no attack slides it in the menu
     [Fact]
     public void stickMovesAndTurnsThePlayer()
     {
@@ -60,7 +60,7 @@ public class FightTests
         Assert.InRange(player.transform.position.x, 54, 55.1);
     }
 
-    // J7: a tap waits for the tutorial's move, then slides into the enemy in front: it bleeds, is slashed, dies
+    // a tap waits for the tutorial's move, then slides into the enemy in front: it bleeds, is slashed, dies
     [Fact]
     public void tapSlidesIntoTheEnemyInFrontAndKillsIt()
     {
@@ -97,7 +97,7 @@ public class FightTests
         Assert.InRange(player.transform.position.x, 56, 59);
     }
 
-    // J8: six kills make the special ready in the clan's colour; a double tap bursts it and flashes the overlay
+    // six kills make the special ready in the clan's colour; a double tap bursts it and flashes the overlay
     [Theory]
     [InlineData(1, "iceShards")]
     [InlineData(2, "fireBreath")]
@@ -148,7 +148,7 @@ public class FightTests
         Assert.Equal(State.normal, player.state);
     }
 
-    // J11: a ninja climbs in, runs to the player and hurts it; killed, it plays a death clip, sinks, shows "+15"
+    // a ninja climbs in, runs to the player and hurts it; killed, it plays a death clip, sinks, shows "+15"
     [Fact]
     public void ninjaClimbsInHurtsThePlayerAndDies()
     {
@@ -181,7 +181,7 @@ public class FightTests
         Assert.Equal(Enemy.enemyState.moveToPlayer, enemy(0).state);
     }
 
-    // J12: the bowman draws, aims and shoots an arrow that hurts the player once; its arrows go when it dies
+    // the bowman draws, aims and shoots an arrow that hurts the player once; its arrows go when it dies
     [Fact]
     public void bowmanShootsAnArrowThatHurtsOnce()
     {
@@ -210,7 +210,7 @@ public class FightTests
         Assert.Empty(Object.FindObjectsOfType<Arrow>());
     }
 
-    // J13: on level 1 an enemy jumps the link in an arc, marked jumping, then runs on to the player
+    // on level 1 an enemy jumps the link in an arc, marked jumping, then runs on to the player
     [Fact]
     public void enemyJumpsTheLinkThenRunsOn()
     {
@@ -237,7 +237,7 @@ public class FightTests
         Play.until(() => Vector3.Distance(ninja.position, player.transform.position) < 10);
     }
 
-    // J20: the throw button spends a surikan on the enemy in front, then the player is back to normal; the next round gives them again
+    // the throw button spends a surikan on the enemy in front, then the player is back to normal; the next round gives them again
     [Fact]
     public void throwHitsTheEnemyInFront()
     {

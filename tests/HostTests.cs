@@ -7,7 +7,7 @@ public class HostTests
 {
     static GameObject sceneObject(string name) { return Array.Find(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == name).gameObject; }
 
-    // J17: a drag moves the knob at most MovementRange and sets the axes; release zeroes them
+    // a drag moves the knob at most MovementRange and sets the axes; release zeroes them
     [Fact]
     public void stickSetsTheAxesWithinItsRange()
     {
@@ -29,7 +29,7 @@ public class HostTests
         Assert.Equal(new Vector3(Scene.joystickCentre.x + 20, Scene.joystickCentre.y, 0), knob.position);
     }
 
-    // J18: each OnGUI pass draws what was logged
+    // each OnGUI pass draws what was logged
     [Fact]
     public void logViewerDrawsWhatWasLogged()
     {
@@ -41,7 +41,7 @@ public class HostTests
         Assert.Contains("a message", reporter.screen);
     }
 
-    // J19: the small scene scripts
+    // the small scene scripts
     [Fact]
     public void smallSceneScriptsRun()
     {

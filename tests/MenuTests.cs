@@ -5,7 +5,7 @@ using Xunit;
 
 public class MenuTests
 {
-    // J1: each button opens its window and closes the other; a second click closes it
+    // each button opens its window and closes the other; a second click closes it
     [Fact]
     public void menuButtonsToggleTheirWindows()
     {
@@ -32,7 +32,7 @@ public class ShopTests
     static bool shown(Transform parent, string path) { return parent.Find(path).gameObject.activeSelf; }
     static string[] savedLines() { return File.ReadAllLines(Path.Combine(Play.saveDir, "savegame.txt")); }
 
-    // J2: unlock takes the price from the saved gold; select saves and gives the player the clan
+    // unlock takes the price from the saved gold; select saves and gives the player the clan
     [Fact]
     public void clanShopUnlocksAndSelects()
     {
@@ -61,7 +61,7 @@ public class ShopTests
         Assert.DoesNotContain("ninja 2 0 0 0 0", savedLines());
     }
 
-    // J3: a level bought and selected is saved, the scene reloads and the round plays on its map
+    // a level bought and selected is saved, the scene reloads and the round plays on its map
     [Fact]
     public void levelShopUnlocksSelectsAndReloads()
     {
@@ -112,7 +112,7 @@ public class ShopTests
         Assert.False(shown(shop, "btnRight"));
     }
 
-    // J4: what was bought and chosen is there after the program starts again
+    // what was bought and chosen is there after the program starts again
     [Fact]
     public void savedGameIsThereAfterARestart()
     {

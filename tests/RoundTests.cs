@@ -21,7 +21,7 @@ public class RoundTests
         return UnityEngine.Object.Instantiate(Play.gm.NinjasInMap[0].goldDrop, at, Quaternion.identity).GetComponent<GoldDrop>();
     }
 
-    // J5: a tap starts the round, waves follow, death ends it, a tap goes back to the menu; the hint shows until the player moves
+    // a tap starts the round, waves follow, death ends it, a tap goes back to the menu; the hint shows until the player moves
     [Fact]
     public void roundRunsFromMenuThroughWavesToGameOverAndBack()
     {
@@ -54,7 +54,7 @@ public class RoundTests
         Assert.False(shown("hintPanel"));
     }
 
-    // J9: an enemy's hit hurts, bleeds, flashes red and resets the combo; death ends in the enemies' win
+    // an enemy's hit hurts, bleeds, flashes red and resets the combo; death ends in the enemies' win
     [Fact]
     public void hitsHurtUntilDeathAndReviveBringsThePlayerBack()
     {
@@ -81,7 +81,7 @@ public class RoundTests
         Assert.Equal(Player.playerState.normal, player.state);
     }
 
-    // J10: the selected clan's saved levels set up the player when the round starts
+    // the selected clan's saved levels set up the player when the round starts
     [Fact]
     public void selectedClansLevelsSetUpThePlayer()
     {
@@ -98,7 +98,7 @@ public class RoundTests
         Assert.Equal(100, player.transform.Find("iceShards").GetComponent<ParticleSystem>().particleCount);
     }
 
-    // J14: a dead enemy drops gold; taken, its worth is saved once, shown in the menu, and floats up
+    // a dead enemy drops gold; taken, its worth is saved once, shown in the menu, and floats up
     [Fact]
     public void droppedGoldIsTakenOnceAndSaved()
     {
@@ -123,7 +123,7 @@ public class RoundTests
         Assert.Equal(worth, gold());
     }
 
-    // J15: the pit kills the player who walks in and puts an enemy back at a spawn point
+    // the pit kills the player who walks in and puts an enemy back at a spawn point
     [Fact]
     public void killZoneKillsThePlayerAndResetsAnEnemy()
     {
@@ -140,7 +140,7 @@ public class RoundTests
         Assert.True(Play.player.curHealth < -1000);
     }
 
-    // J16: the sliding player breaks the crate; back in the menu it is whole
+    // the sliding player breaks the crate; back in the menu it is whole
     [Fact]
     public void attackBreaksTheCrateAndTheMenuMendsIt()
     {
